@@ -247,10 +247,10 @@ public class Admins : MonoBehaviour
                 foreach (GameObject p in par)
                 {
                     // Random.Range with ints excludes the upper bound, so the index is 0, 1 or 2
-                    // and RoomS.inst.blocksMaterial needs at least three entries.
+                    // and blocksMaterial needs at least three entries.
                     int rand = UnityEngine.Random.Range(0, 3);
                     arr[indArr] = rand;
-                    p.GetComponent<MeshRenderer>().material = RoomS.inst.blocksMaterial[rand];
+                    p.GetComponent<MeshRenderer>().material = blocksMaterial[rand];
                     indArr++;
                 }
             }
@@ -259,7 +259,7 @@ public class Admins : MonoBehaviour
                     int arrInd = 0;
                     foreach (GameObject p in par)
                     {
-                    p.GetComponent<MeshRenderer>().material = RoomS.inst.blocksMaterial[arr[arrInd]];
+                    p.GetComponent<MeshRenderer>().material = blocksMaterial[arr[arrInd]];
                     arrInd++;
                     }
                 }

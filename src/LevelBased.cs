@@ -52,6 +52,12 @@ public enum CubeMove
     joystick
 }
 
+public enum Hole
+{
+    standard,
+    unitaz
+}
+
 public enum Vers
 {
     bb1,

@@ -32,7 +32,7 @@ public class LevelInfo : MonoBehaviour
     [Header("Hole Type")]
     public Hole hole;
     [Header("Detonator")]
-    public Detonator detonate = Detonator.no;
+    public Detonate detonate = Detonate.off;
 
 
     public Rigidbody rb; // не вижу нужды оброщать не неё в скриптах

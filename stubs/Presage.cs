@@ -1,0 +1,2 @@
+// Stand-in for the Presage (Ogury) ads SDK: LevelBased names its namespace and calls nothing in it.
+namespace PresageLib { }
