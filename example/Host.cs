@@ -33,6 +33,7 @@ public static class Host
         Engine.sceneBuilder = GameScene.Build;
         SceneManager.LoadScene(0);
         Engine.Frame();
+        Engine.Frame();
     }
 
     public static void Command(string line)

@@ -40,6 +40,7 @@ public static class Levels
         info.cubesColor = Mat("pink");
         info.ringColor = Mat("ringPink");
         info.radiusOfBoom = 3;
+        info.move = Move.none;
         return root;
     }
 
@@ -58,13 +59,14 @@ public static class Levels
     static void Bomb(GameObject root, float x, float z, string mesh) =>
         Piece(root, "Bomb", "Bomb", x, z, 0.3f, mesh).AddComponent<BoomBomb>().radius = 2;
 
-    // Five blocks in a line ahead of the hole, a coin beyond them, a bomb to the right of the hole.
+    // Five blocks in a line ahead of the hole, a coin beyond them, two bombs to the right of the hole.
     static GameObject Blocks()
     {
         var root = Layout("Blocks", out _);
         for (int i = 0; i < 5; i++) Piece(root, "Cube", "Player", 0, i - 2.5f, 0.3f, "cube");
         Piece(root, "Coin", "coin", 0, 2.5f, 0.3f, "coin").AddComponent<DetectCollision>();
         Bomb(root, 2.5f, -4, "Объект_Куб");
+        Bomb(root, 3, -3, "1");
         Node("Marker", root, -3, 0.5f, 3).AddComponent<DetectCollision>();
         return root;
     }

@@ -563,8 +563,8 @@ namespace UnityEngine
 
     /// <summary>
     /// The host's side of the engine: scene loading, prefabs and the frame loop. One frame is 0.02 s:
-    /// pending scene load, Start, FixedUpdate, physics, Start, Update, animation events, coroutines,
-    /// end of frame (WaitForEndOfFrame, then the destroys).
+    /// Start, FixedUpdate, physics, Start, Update, animation events, coroutines, end of frame
+    /// (WaitForEndOfFrame, the destroys, then a scene load asked for during the frame).
     /// </summary>
     public static class Engine
     {
@@ -590,11 +590,6 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            if (pendingScene >= 0)
-            {
-                if (pendingLoad != null && pendingLoad.progress < 0.9f) pendingLoad.progress = Math.Min(0.9f, pendingLoad.progress + 0.3f);
-                else LoadPending();
-            }
             Time.time = frame++ * Time.deltaTime;
             building = false;
             RunStarts();
@@ -611,6 +606,11 @@ namespace UnityEngine
             Resume(true);
             FlushDestroyed();
             Input.EndFrame();
+            if (pendingScene >= 0)
+            {
+                if (pendingLoad != null && pendingLoad.progress < 0.9f) pendingLoad.progress = Math.Min(0.9f, pendingLoad.progress + 0.3f);
+                else LoadPending();
+            }
         }
 
         /// <summary>Prints an exception as Unity's console does; the frame goes on.</summary>
@@ -894,7 +894,7 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() => new Scene { buildIndex = Engine.scene, name = Engine.sceneName };
 
-        /// <summary>The scene is swapped at the start of the next frame, once this one has ended.</summary>
+        /// <summary>The scene is swapped at the end of this frame; its Starts run in the next.</summary>
         public static void LoadScene(int sceneBuildIndex)
         {
             Engine.pendingScene = sceneBuildIndex;

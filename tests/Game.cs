@@ -23,11 +23,15 @@ public sealed class Game : IDisposable
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
 
-    public Game(params string[] args)
+    public Game(params string[] args) : this(null, args) { }
+
+    /// <summary>Setup runs after the reset, before the start: the device's or SDK's own state.</summary>
+    public Game(Action setup, params string[] args)
     {
         // Values are put back as they were; collections and other objects are made anew, empty.
         foreach (var (field, value) in initial)
             field.SetValue(null, value == null || value is string || value.GetType().IsValueType ? value : Activator.CreateInstance(value.GetType()));
+        setup?.Invoke();
         Console.SetOut(output);
         Host.Start(args);
     }
@@ -39,6 +43,11 @@ public sealed class Game : IDisposable
         foreach (var command in commands) Host.Command(command);
         return output.ToString();
     }
+
+    /// <summary>On level 1 this runs the hole through the five blocks and the coin ahead of it.</summary>
+    public const string Forward = "drag 540 900 540 1300 60";
+    /// <summary>On level 1 this takes the hole right, onto the bombs.</summary>
+    public const string Right = "drag 540 960 800 960 40";
 
     public static GameObject Find(string name) => GameObject.Find(name);
     public static string Text(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
