@@ -12,7 +12,7 @@ public static class Levels
     public static void Fill(AsyncArrays lists)
     {
         lists.learnLevelsBB1 = Cycle(9, "Blocks", "Detonator");
-        lists.levelsBB1 = Cycle(120, "Blocks", "Detonator");
+        lists.levelsBB1 = Cycle(120, "Detonator", "Blocks");
         lists.learnLevelsBB2 = Cycle(9, "Dense", "Blocks");
         lists.levelsBB2 = Cycle(120, "Blocks", "Dense");
         lists.learnLevelsBB3 = Cycle(9, "Blocks", "Dense", "Detonator");
