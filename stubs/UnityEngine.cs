@@ -564,7 +564,7 @@ namespace UnityEngine
     /// <summary>
     /// The host's side of the engine: scene loading, prefabs and the frame loop. One frame is 0.02 s:
     /// Start, FixedUpdate, physics, Start, Update, animation events, coroutines, end of frame
-    /// (WaitForEndOfFrame, the destroys, then a scene load asked for during the frame).
+    /// (WaitForEndOfFrame, the destroys, then a scene load asked for during the frame: build, Awake, Start).
     /// </summary>
     public static class Engine
     {
@@ -642,6 +642,7 @@ namespace UnityEngine
             sceneName = sceneBuilder(scene);
             building = false;
             AwakeAll();
+            RunStarts();
         }
 
         static void Kill(GameObject g)
@@ -894,7 +895,7 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() => new Scene { buildIndex = Engine.scene, name = Engine.sceneName };
 
-        /// <summary>The scene is swapped at the end of this frame; its Starts run in the next.</summary>
+        /// <summary>The scene is swapped at the end of this frame.</summary>
         public static void LoadScene(int sceneBuildIndex)
         {
             Engine.pendingScene = sceneBuildIndex;
