@@ -120,10 +120,11 @@ public class ExtrasTests
         game.Run("frames 10");
         Assert.Null(Game.Find("plusScore(Clone)"));
 
+        // CubeAdd scales the score text to 1.4; CollisionLerp and LevelBased each ease it back by a tenth a frame.
         var score = Game.Find("Score").transform;
         score.localScale = Vector3.one * 1.4f;
-        game.Run("frames 60");
-        Assert.Equal(1, score.localScale.x, 0.01);
+        game.Run("frames 10");
+        Assert.InRange(score.localScale.x, 1.0f, 1.08f);
 
         var camera = Game.Find("Main Camera").transform;
         var rest = camera.localPosition;
