@@ -626,7 +626,7 @@ namespace UnityEngine
 
         static void LoadPending()
         {
-            foreach (var g in objects.Where(g => g.InScene).ToList()) Kill(g);
+            foreach (var g in objects.Where(g => g.transform.parentT is null && g.InScene).ToList()) Kill(g);
             Sweep();
             contacts.Clear();
             timers.Clear();
