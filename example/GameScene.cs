@@ -120,8 +120,9 @@ public static class GameScene
             return go;
         }).ToArray();
         var rings = new[] { "Ring1", "Ring2" }.Select(n => Node(n, platform).AddComponent<MeshRenderer>()).ToArray();
-        var borderX = Node("BorderX", platform, 4);
-        var borderZ = Node("BorderZ", platform, 0, 0, 7);
+        // The borders mark the play area, fixed in the world while the platform turns and moves.
+        var borderX = Node("BorderX", null, 4);
+        var borderZ = Node("BorderZ", null, 0, 0, 7);
         controller.camera = camera;
         controller.bb1 = bb1;
         controller.bb2 = bb2;
@@ -133,6 +134,8 @@ public static class GameScene
         controller.bb2Plane = Mesh("bb2Plane");
 
         // The hole: its mouth lets pieces fall, the magnet pulls them down, the collector below counts them.
+        // The collector and the closed hole's bomb catcher are wide enough to meet what fell in after the
+        // hole moved on.
         var target = Node("HoleTarget", null, 0, 0, -4);
         var hole = Node("Hole", null, 0, 0, -4);
         var holeBody = hole.AddComponent<Rigidbody>();
@@ -149,7 +152,7 @@ public static class GameScene
         var container = Node("Container", admins.holeClosed, 0, -1.5f);
         Sphere(container, 1.5f);
         container.AddComponent<DeathOnExit>().bottomPoint = Node("Bottom", container, 0, -1).transform;
-        Sphere(Node("BombCatcher", admins.holeClosed, 0, -1.5f), 1).gameObject.AddComponent<CollForBomb>();
+        Sphere(Node("BombCatcher", admins.holeClosed, 0, -5.5f), 5).gameObject.AddComponent<CollForBomb>();
         var mouth = Node("Mouth", hole);
         Sphere(mouth, 1);
         var objectsCtrl = mouth.AddComponent<ObjectsCtrl>();
@@ -161,8 +164,8 @@ public static class GameScene
         magnite.ps = Particles("MagnetParticles", magnet).gameObject;
         Particles("Sparks", magnite.ps);
         magnite.fever = Node("Fever", magnet, active: false);
-        var collector = Node("Collector", hole, 0, -4);
-        Sphere(collector, 3);
+        var collector = Node("Collector", hole, 0, -9);
+        Sphere(collector, 8);
         var level = collector.AddComponent<LevelBased>();
         level.standardHole = Node("StandardHole", hole);
         level.unitaz = Node("Unitaz", hole, active: false);

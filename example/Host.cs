@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Host
 {
-    public const string Commands = "frames N | key K | drag X1 Y1 X2 Y2 N | click NAME | video CODE | show";
+    public const string Commands = "frames N | key K | drag X1 Y1 X2 Y2 N | click NAME | video CODE | videoready 0|1 | show";
 
     public static void Main(string[] args)
     {
@@ -61,6 +61,9 @@ public static class Host
                 GameObject.Find("Seltetix")?.SendMessage("Android_video", words[1]);
                 Engine.Frame();
                 break;
+            case "videoready" when words.Length == 2 && (words[1] == "0" || words[1] == "1"):
+                AndroidJavaObject.hasVideoAds = words[1] == "1";
+                break;
             case "show":
                 Show();
                 break;
@@ -109,6 +112,14 @@ public static class Host
     {
         var canvas = GameObject.Find("Canvas");
         for (int i = 0; canvas != null && i < canvas.transform.childCount; i++) Print(canvas.transform.GetChild(i), 0);
+        var platform = GameObject.Find("Platform")?.transform;
+        if (platform != null)
+        {
+            var ahead = platform.rotation * new Vector3(0, 0, 1);
+            int turn = ((int)Math.Round(Math.Atan2(ahead.x, ahead.z) * 180 / Math.PI) + 360) % 360;
+            Console.WriteLine("platform at " + platform.position + ", turned " + turn + "°");
+        }
+        Console.WriteLine("Player colours: " + string.Join(" ", GameObject.FindGameObjectsWithTag("Player").Select(p => p.GetComponent<MeshRenderer>()?.material?.name)));
         var hole = GameObject.Find("Hole");
         Console.WriteLine("hole at " + hole?.transform.position + ", Player pieces: " + GameObject.FindGameObjectsWithTag("Player").Length);
     }

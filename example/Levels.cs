@@ -101,10 +101,14 @@ public static class Levels
         return root;
     }
 
-    // 130 small blocks close together around the platform's centre, and a ring the hole cannot cross.
+    // 130 small blocks close together around the platform's centre, a ring the hole cannot cross, and a
+    // platform that moves sideways.
     static GameObject Dense()
     {
-        var root = Layout("Dense", out _);
+        var root = Layout("Dense", out var info);
+        info.move = Move.horizontal;
+        info.moveSpeed = 1;
+        info.range = 2;
         for (int i = 0; i < 13; i++)
             for (int j = 0; j < 10; j++)
                 Piece(root, "Cube", "Player", (i - 6) * 0.12f, (j - 4.5f) * 0.12f, 0.06f, "cube");

@@ -564,7 +564,8 @@ namespace UnityEngine
     /// <summary>
     /// The host's side of the engine: scene loading, prefabs and the frame loop. One frame is 0.02 s:
     /// Start, FixedUpdate, physics, Start, Update, animation events, coroutines, end of frame
-    /// (WaitForEndOfFrame, the destroys, then a scene load asked for during the frame: build, Awake, Start).
+    /// (WaitForEndOfFrame, the destroys, then a scene load asked for during the frame: build, Awake, Start,
+    /// the destroys those asked for).
     /// </summary>
     public static class Engine
     {
@@ -643,6 +644,7 @@ namespace UnityEngine
             building = false;
             AwakeAll();
             RunStarts();
+            FlushDestroyed();
         }
 
         static void Kill(GameObject g)

@@ -129,12 +129,11 @@ public class ExtrasTests
         var camera = Game.Find("Main Camera").transform;
         var rest = camera.localPosition;
         game.Run("click TapToStart", Game.Right);
+        Assert.NotNull(Game.Find("Particles(Clone)"));
         float shaken = 0;
         for (int i = 0; i < 60; i++) shaken = System.Math.Max(shaken, Vector3.Distance(rest, game.Run("frames 1") == null ? rest : camera.localPosition));
         Assert.True(shaken > 0.05f);
         Assert.Equal(rest.ToString(), camera.localPosition.ToString());
-        Assert.NotNull(Game.Find("Particles(Clone)"));
-        game.Run("frames 60");
         Assert.Null(Game.Find("Particles(Clone)"));
     }
 }

@@ -17,8 +17,8 @@ public class LossTests
     [Fact]
     public void ABombWithNoVideoReadyLosesTheRound()
     {
-        using var game = new Game(() => AndroidJavaObject.hasVideoAds = false);
-        var log = game.Run("click TapToStart", "drag 540 960 540 1030 10", "frames 30", "drag 540 960 800 880 40", "frames 300");
+        using var game = new Game();
+        var log = game.Run("videoready 0", "click TapToStart", "drag 540 960 540 1030 10", "frames 30", "drag 540 960 800 880 40", "frames 300");
         Assert.Contains("Taptic: notification Error", log);
         Assert.True(Game.Shown("LoseUI"));
         Assert.False(Game.Shown("RewiveWindow") || Game.Shown("BUYNOADS"));

@@ -25,6 +25,14 @@ public class MoveTests
     }
 
     [Fact]
+    public void TheBordersStayPutWhileThePlatformTurns()
+    {
+        using var game = new Game();
+        game.Run("key Space", "click TapToStart", "frames 150", "drag 540 960 80 960 40");
+        Assert.InRange(Hole.x, -3.5f, -3f);
+    }
+
+    [Fact]
     public void OtherVersionsKeepTheHoleInsideTheRectangle()
     {
         using var game = new Game("5");

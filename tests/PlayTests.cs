@@ -10,10 +10,10 @@ public class PlayTests
     {
         using var game = new Game();
         var log = game.Run("click TapToStart", Game.Forward);
+        Assert.NotNull(Game.Find("Particles(Clone)"));
+        log += game.Run("frames 60");
         Assert.Contains("Taptic: impact Light", log);
         Assert.NotNull(Game.Find("plusScore(Clone)"));
-        Assert.NotNull(Game.Find("Particles(Clone)"));
-        game.Run("frames 40");
         Assert.Equal("50", Game.Text("Score"));
         Assert.InRange(Game.Find("Progress").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.9f, 1f);
         Assert.Equal(5, Object.FindObjectOfType<LevelBased>().revCount);
@@ -51,6 +51,15 @@ public class PlayTests
         Assert.NotNull(Game.Find("Detonator(Clone)"));
         Assert.Equal("50", Game.Text("Score"));
         Assert.Equal(2, PlayerPrefs.GetInt("fakelevel"));
+    }
+
+    [Fact]
+    public void AQuickDragStillCountsWhatFellIn()
+    {
+        using var game = new Game();
+        game.Run("click TapToStart", "drag 540 900 540 1500 40", "frames 200");
+        Assert.True(Game.Shown("NextUI"));
+        Assert.Equal("50", Game.Text("WinScore"));
     }
 
     [Fact]
