@@ -20,7 +20,7 @@ public class ExtrasTests
         Assert.True(Admins.ads.vibro);
         game.Run("key R", "frames 1");
         Assert.False(Admins.ads.vibro);
-        Assert.DoesNotContain("Taptic", game.Run("click TapToStart", Game.Forward));
+        Assert.DoesNotContain("Taptic", game.Run("click TapToStart", Game.Forward, "frames 60"));
     }
 
     [Fact]
