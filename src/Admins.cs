@@ -231,16 +231,17 @@ public class Admins : MonoBehaviour
     
     public void SetMaterialParametrs(bool paintRandom)
     {
-       // Any failure, such as a block without a MeshRenderer or more blocks than saved indices, is
-       // only logged, and the blocks after it keep their old material.
+       // Any failure, such as a block without a MeshRenderer, is only logged, and the blocks after it
+       // keep their old material.
        try
 
         {
             GameObject[] par = GameObject.FindGameObjectsWithTag("Player");
-            // A fresh colour index per block is drawn when no saved layout exists or a repaint is
-            // forced. Otherwise the saved indices are reused in FindGameObjectsWithTag order, so
-            // colours hold across reloads only while that order and the block count stay the same.
-            if (paintRandom == false || arr ==null)
+            // A fresh colour index per block is drawn when no saved layout exists, it holds fewer
+            // indices than there are blocks, or a repaint is forced. Otherwise the saved indices are
+            // reused in FindGameObjectsWithTag order, so colours hold across reloads only while that
+            // order stays the same.
+            if (paintRandom == false || arr ==null || arr.Length < par.Length)
             {
                 arr = new int[par.Length];
                 int indArr = 0;
@@ -644,7 +645,9 @@ public class Admins : MonoBehaviour
         int scene = PlayerPrefs.GetInt("scene");
 
 
-        if (PlayerPrefs.GetInt("level") % 9 == 0)
+        // Going back, a scene starts over both at its first level and at the last level of the
+        // scene before it.
+        if (PlayerPrefs.GetInt("level") % 9 == 0 || PlayerPrefs.GetInt("level") % 9 == 8)
         {
             arr = null;
             scene = PlayerPrefs.GetInt("level") / 9;

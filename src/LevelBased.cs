@@ -364,13 +364,13 @@ public class LevelBased : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Only these two versions move the platform here. Rotation is applied every frame at
-        // li.speed degrees, with no time scaling, so the turn rate depends on frame rate.
+        // Only these two versions move the platform here. li.speed is in degrees per frame at the
+        // 60 fps target, scaled by the frame's time, so the turn rate does not depend on frame rate.
         if (GameController.gameController.version == Vers.bb1ControldAndLevels || GameController.gameController.version == Vers.bb1)
         {
             if (li.rotation == Rotation.yes)
             {
-                invRot.Rotate(new Vector3(0, li.speed, 0));
+                invRot.Rotate(new Vector3(0, li.speed * Time.deltaTime * Application.targetFrameRate, 0));
                 planeFloor.MoveRotation(invRot.rotation);
             }
             if (li.move == Move.vertical)
@@ -543,9 +543,8 @@ public class LevelBased : MonoBehaviour
 
         loseBest.text = "最佳: " + PlayerPrefs.GetFloat("bestScore");
         loseScore.text = score.ToString();
-        // For example, 15 of 20 cubes shows "75%". With zero cleared, the "#.##" format prints an
-        // empty number.
-        loseCleared.text = "通过: " + (currentBlock / maxBlock * 100).ToString("#.##") + "%";
+        // For example, 15 of 20 cubes shows "75%", and zero cleared shows "0%".
+        loseCleared.text = "通过: " + (currentBlock / maxBlock * 100).ToString("0.##") + "%";
         PlayerPrefs.SetFloat("score", 0);
 
         if (!Admins.ads.nextUI.activeSelf && !Admins.ads.loseUI.activeSelf && !Admins.ads.win)
@@ -634,9 +633,10 @@ public class LevelBased : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("fakeLevel2") - 1 < studyCount)
                 {
-                    // Indexes level + 1, so the list needs an entry beyond the current level. The
-                    // preview is offset by z, and its particles are stopped until play starts.
-                    levelObj = Instantiate(Resources.Load("LevelPrefabs/LevelsBB1/learnLevel/" + AsyncArrays.async.learnLevelsBB1[level + 1]) as GameObject);
+                    // Previews the next learn level, or after the last one the first normal level,
+                    // which RestartNext loads next. The preview is offset by z, and its particles are
+                    // stopped until play starts.
+                    levelObj = Instantiate(Resources.Load(PlayerPrefs.GetInt("fakeLevel2") < studyCount ? "LevelPrefabs/LevelsBB1/learnLevel/" + AsyncArrays.async.learnLevelsBB1[level + 1] : "LevelPrefabs/LevelsBB1/" + AsyncArrays.async.levelsBB1[0]) as GameObject);
                 }
                 else if (level < levels)
                 {
@@ -650,7 +650,7 @@ public class LevelBased : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("fakeLevel2") - 1 < studyCount)
                 {
-                    levelObj = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/learnLevel/" + AsyncArrays.async.learnLevelsBB3[level + 1]) as GameObject);
+                    levelObj = Instantiate(Resources.Load(PlayerPrefs.GetInt("fakeLevel2") < studyCount ? "LevelPrefabs/LevelsBB2/learnLevel/" + AsyncArrays.async.learnLevelsBB3[level + 1] : "LevelPrefabs/LevelsBB2/" + AsyncArrays.async.levelsBB3[0]) as GameObject);
                 }
                 else if (level < levels)
                 {
@@ -664,7 +664,7 @@ public class LevelBased : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("fakeLevel2") - 1 < studyCount)
                 {
-                    levelObj = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/" + AsyncArrays.async.BigLevels[level + 1]) as GameObject);
+                    levelObj = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/" + AsyncArrays.async.BigLevels[(level + 1) % studyCount]) as GameObject);
                 }
                 else if (level < levels)
                 {

@@ -123,7 +123,7 @@ public class Magnite : MonoBehaviour
             // exactly on the target.
             Vector3 v = (vecnorm - other.transform.position) / (vecnorm - other.transform.position).magnitude;
             
-            if (other.tag == "Bomb")
+            if (other.tag == "power")
             {
                 rb.AddForce(v * 5f, ForceMode.Force);
             }

@@ -62,11 +62,11 @@ public class ObjectsCtrl : MonoBehaviour
         // pieces.
         if (!Admins.ads.win && !Admins.ads.lose)
         {
+            Admins.ads.lose = true;
             foreach (var obj in objs)
             {
                 
                 obj.GetComponent<Rigidbody>().AddForce(Vector3.up * 25.0f, ForceMode.Impulse);
-                Admins.ads.lose = true;
 
                 // Layer 27 and the Destoyed tag keep these pieces from being counted or relayered
                 // by the triggers again.

@@ -39,6 +39,7 @@ public class Parameters : MonoBehaviour
         {
             soundButton.sprite = soundOff;
             Admins.ads.sound = false;
+            Music = false;
         }
         if(PlayerPrefs.GetInt("vibro") == 1)
         {

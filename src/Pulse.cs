@@ -126,10 +126,10 @@ public class Pulse : MonoBehaviour
             meshOfParent = transform.GetChild(0).GetComponent<MeshFilter>().mesh;
         }
         
-        // The empty object is cloned and the clone is used, so the first stays in the scene
-        // unparented.
+        // The empty object is cloned and the clone is used, so the first is destroyed.
         transparentGo = new GameObject();
         transparent = Instantiate(transparentGo, transform);
+        Destroy(transparentGo);
         transparent.name = "PulseVisual";
         transparent.AddComponent<MeshFilter>().mesh = meshOfParent;
         mr = transparent.AddComponent<MeshRenderer>();

@@ -21,6 +21,9 @@ public class ExtrasTests
         game.Run("key R", "frames 1");
         Assert.False(Admins.ads.vibro);
         Assert.DoesNotContain("Taptic", game.Run("click TapToStart", Game.Forward, "frames 60"));
+
+        using var soundSavedOff = new Game(() => PlayerPrefs.SetInt("sound", 0));
+        Assert.DoesNotContain("Kp True", soundSavedOff.Run("key R", "frames 1"));
     }
 
     [Fact]

@@ -53,6 +53,23 @@ public class PlayTests
         Assert.Equal(2, PlayerPrefs.GetInt("fakelevel"));
     }
 
+    [Theory]
+    [InlineData("0")]
+    [InlineData("2")]
+    public void TheLastOfFourLearnLevelsPreviewsTheFirstNormalLevel(string version)
+    {
+        using var game = new Game(version);
+        var lists = AsyncArrays.async;
+        lists.learnLevelsBB1 = lists.learnLevelsBB3 = new[] { "Blocks", "Blocks", "Blocks", "Blocks" };
+        LevelBased.level = 3;
+        PlayerPrefs.SetInt("level", 3);
+        PlayerPrefs.SetInt("fakeLevel2", 4);
+        game.Run("click TapToStart", Game.Forward, "frames 100");
+        Assert.True(Game.Shown("NextUI"));
+        var first = version == "0" ? lists.levelsBB1[0] : lists.levelsBB3[0];
+        Assert.Contains(Object.FindObjectsOfType<LevelInfo>(), l => l.name == first + "(Clone)" && l.transform.position.z == 30);
+    }
+
     [Fact]
     public void AQuickDragStillCountsWhatFellIn()
     {
