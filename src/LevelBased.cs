@@ -124,15 +124,15 @@ public class LevelBased : MonoBehaviour
     Vector3 scaleX2;
     Vector3 sa;
     Vector3 particlePos;
-    Coroutine cor;
+    Coroutine scoreCooldown;
     LevelInfo li;
     public ParticleSystem ps;
     public ParticleSystem pslittle;
     BoomBomb[] bombs;
     MeshFilter mf;
     bool moveCamPar;
-    float z;
-    Coroutine sCorutine;
+    float planeGap;
+    Coroutine soundCoroutine;
     int rangeCube;
     bool rangeModeActive;
     bool oneShake;
@@ -190,7 +190,7 @@ public class LevelBased : MonoBehaviour
         Test();
         // The gap between the two planes. WinStart places the next level this far along z, so it
         // appears beyond the current one.
-        z = Vector3.Distance(plane1.position, plane2.position);
+        planeGap = Vector3.Distance(plane1.position, plane2.position);
         
         if (!PlayerPrefs.HasKey("crystals"))
         {
@@ -316,30 +316,29 @@ public class LevelBased : MonoBehaviour
         // The win count is the number of "Player" objects found right after loading; OnTriggerExit
         // counts it down to zero.
         count = GameObject.FindGameObjectsWithTag("Player").Length;
-        GameObject[] v = GameObject.FindGameObjectsWithTag("Bomb");
+        GameObject[] bombObjects = GameObject.FindGameObjectsWithTag("Bomb");
         // Bombs only get a wave effect and a Pulse when the level asks for it.
         if (FindObjectOfType<LevelInfo>().bombPulse)
         {
-            foreach (GameObject instace in v)
+            foreach (GameObject bomb in bombObjects)
             {
-                Instantiate(boomwave, instace.transform);
-                instace.AddComponent<Pulse>().bigSphere = sphere;
+                Instantiate(boomwave, bomb.transform);
+                bomb.AddComponent<Pulse>().bigSphere = sphere;
             }
         }
 
         FindObjectOfType<Magnite>().Init();
 
-        GameObject nbb = GameObject.FindGameObjectWithTag("power");
-        if (nbb != null)
+        GameObject powerBomb = GameObject.FindGameObjectWithTag("power");
+        if (powerBomb != null)
         {
-            nbb.AddComponent<Pulse>();
+            powerBomb.AddComponent<Pulse>();
         }
 
         // Kept as the total for the "cleared" percentage shown on loss.
         maxBlock = count;
 
-        // scale is never assigned in the shown code, so scaleX2 and sa hold whatever scale holds
-        // when this runs.
+        // scale is never assigned, so scaleX2 and sa stay at zero.
         scaleX2 = scale * 1.5f;
         sa = scale;
 
@@ -406,7 +405,7 @@ public class LevelBased : MonoBehaviour
     IEnumerator SoundCor()
     {
         yield return new WaitForSeconds(0.05f);
-        sCorutine = null;
+        soundCoroutine = null;
     }
 
     /// <summary>
@@ -576,7 +575,7 @@ public class LevelBased : MonoBehaviour
 
     /// <summary>
     /// Every cube adds 10 points. The vibration and SpawnOne run at most once per 0.1 s, because
-    /// ScaleCh clears cor.
+    /// ScaleCh clears scoreCooldown.
     /// </summary>
     public void CubeAdd()
     {
@@ -586,12 +585,12 @@ public class LevelBased : MonoBehaviour
         currentScore.transform.localScale = x2Size;
         currentScore.text = score.ToString();
 
-        if (cor == null)
+        if (scoreCooldown == null)
         {
             if (Admins.ads.vibro)
                 TapticManager.Impact(ImpactFeedback.Light);
             Admins.ads.SpawnOne();
-            cor = StartCoroutine(ScaleCh());
+            scoreCooldown = StartCoroutine(ScaleCh());
         }
     }
 
@@ -672,9 +671,9 @@ public class LevelBased : MonoBehaviour
                 }
             }
 
-            levelObj.transform.position = new Vector3(levelObj.transform.position.x, levelObj.transform.position.y, levelObj.transform.position.z + z);
-            ParticleSystem[] arr = levelObj.GetComponentsInChildren<ParticleSystem>();
-            foreach (ParticleSystem instance in arr)
+            levelObj.transform.position = new Vector3(levelObj.transform.position.x, levelObj.transform.position.y, levelObj.transform.position.z + planeGap);
+            ParticleSystem[] particleSystems = levelObj.GetComponentsInChildren<ParticleSystem>();
+            foreach (ParticleSystem instance in particleSystems)
             {
                 instance.Stop();
             }
@@ -742,7 +741,7 @@ public class LevelBased : MonoBehaviour
     IEnumerator ScaleCh()
     {
         yield return new WaitForSeconds(0.1f);
-        cor = null;
+        scoreCooldown = null;
     }
 
     public void Test()
@@ -774,11 +773,11 @@ public class LevelBased : MonoBehaviour
     public void Query()
     {
         obj = FindObjectsOfType(typeof(GameObject)) as GameObject[];
-        foreach (GameObject foo in obj)
+        foreach (GameObject item in obj)
         {
-            if ((bool)foo.GetComponent<Animation>())
+            if (item.GetComponent<Animation>())
             {
-                Debug.LogError(foo.name + "￥￥￥￥");
+                Debug.LogError(item.name + "￥￥￥￥");
             }
         }
     }
