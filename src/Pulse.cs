@@ -20,7 +20,7 @@ public class Pulse : MonoBehaviour
 
     private Mesh meshOfParent;
     
-    bool ping= false;
+    bool moved= false;
 
     private float radius;
 
@@ -28,14 +28,14 @@ public class Pulse : MonoBehaviour
 
     private Vector3 scaleOfPulse;
 
-    private float min;
+    private float maxRadius;
 
     private MeshRenderer mr;
     private Material mat;
 
-    private bool mass = false;
+    private bool massSet = false;
 
-    bool big = true;
+    bool blastSphere = true;
     // Start is called before the first frame update
     void Start()
     {
@@ -43,7 +43,7 @@ public class Pulse : MonoBehaviour
         // fields set here.
         if (Admins.ads.pulse)
         {
-            vectorOne = new Vector3(1.0f, 1.0f, 1.0f);
+            vectorOne = Vector3.one;
             startPos = transform.position;
 
             if (gameObject.tag != "power")
@@ -56,53 +56,53 @@ public class Pulse : MonoBehaviour
 
             }
 
-            string name;
+            string meshName;
 
             // Power objects keep their mesh on the first child instead of on themselves.
             if (gameObject.tag != "power")
             {
-                name = GetComponent<MeshFilter>().mesh.name;
+                meshName = GetComponent<MeshFilter>().mesh.name;
             }
             else
             {
-                name = transform.GetChild(0).GetComponent<MeshFilter>().mesh.name;
+                meshName = transform.GetChild(0).GetComponent<MeshFilter>().mesh.name;
             }
             // Mesh name chooses the highest pulse scale, the outline size and its material.
-            if (name == "Объект_Куб Instance")
+            if (meshName == "Объект_Куб Instance")
             {
                 scaleOfMesh = vectorOne * 1.55f;
-                min = 1.5f;
+                maxRadius = 1.5f;
                 mat = Admins.ads.bombTransparent;
             }
 
-            else if (name == "1 Instance")
+            else if (meshName == "1 Instance")
             {
-                min = 1.2f; 
+                maxRadius = 1.2f; 
                 scaleOfMesh = vectorOne * 1.54f;
                 mat = Admins.ads.bombTransparent;
             }
 
-            else if (name == "Объект_Пирамида Instance")
+            else if (meshName == "Объект_Пирамида Instance")
             {
-                min = 3f; 
+                maxRadius = 3f; 
                 scaleOfMesh = vectorOne * 1.8f;
                 mat = Admins.ads.bombTransparent;
             }
 
-            else if (name == "Lightning Instance")
+            else if (meshName == "Lightning Instance")
             {
-                min = 3f; 
+                maxRadius = 3f; 
                 scaleOfMesh = vectorOne * 1.5f;
                 Debug.Log("Detonator");
                 // The detonator gets an outline but no blast sphere.
-                big=false;
+                blastSphere=false;
                 mat = Admins.ads.detorMaterial;
             }
 
             else
             {
                 // Unknown meshes keep mat unset and scaleOfMesh at zero.
-                min = 1f;
+                maxRadius = 1f;
             }
             InstantiateTransparent();
 
@@ -145,7 +145,7 @@ public class Pulse : MonoBehaviour
             // Pulsing starts once the object has moved more than one unit from where it began.
             if (Vector3.Distance(startPos, transform.position) > 1.0f)
             {
-                ping = true;
+                moved = true;
             }
 
             transparent.transform.localScale = Vector3.Lerp(transparent.transform.localScale, scaleOfMesh,
@@ -162,17 +162,17 @@ public class Pulse : MonoBehaviour
 
             
             
-            if (ping && big)
+            if (moved && blastSphere)
             {
-                if (!mass)
+                if (!massSet)
                 {
                     // Mass is set once to 50 so a pulsing bomb is hard to push.
                     gameObject.GetComponent<Rigidbody>().mass = 50f;
-                    mass = true;
+                    massSet = true;
                 }
-                // Radius swings between 0 and min; with min 3 at speed 3 one full swing takes 2
-                // seconds.
-                radius = Mathf.PingPong(Time.time * 3.0f, min);
+                // Radius swings between 0 and maxRadius; with maxRadius 3 at speed 3 one full swing
+                // takes 2 seconds.
+                radius = Mathf.PingPong(Time.time * 3.0f, maxRadius);
 
                 radiusVector.x = radiusVector.y = radiusVector.z = radius;
 
