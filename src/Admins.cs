@@ -93,7 +93,7 @@ public class Admins : MonoBehaviour
     private AndroidJavaObject jo;
     void Start()
     {
-        if (!(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Maps"))
+        if (!(SceneManager.GetActiveScene().name == "Maps"))
         {
 
 
@@ -164,10 +164,10 @@ public class Admins : MonoBehaviour
 
        // The consent panel is destroyed only when the SDK reports GDPR does not apply. The
        // callback may arrive after Start returns.
-       VoodooSauce.RequestGdprApplicability((bool is_applicable) =>
+       VoodooSauce.RequestGdprApplicability((bool isApplicable) =>
 
         {
-            if (!is_applicable)
+            if (!isApplicable)
 
             {              
                 Destroy(rgpd);
@@ -192,10 +192,10 @@ public class Admins : MonoBehaviour
 
     public void SetMaterialParametrs(Material col)
     {
-        GameObject[] par = GameObject.FindGameObjectsWithTag("Player");
-        foreach (GameObject p in par)
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("Player");
+        foreach (GameObject block in blocks)
         {
-            p.GetComponent<MeshRenderer>().material = col;
+            block.GetComponent<MeshRenderer>().material = col;
         }
     }
 
@@ -236,31 +236,31 @@ public class Admins : MonoBehaviour
        try
 
         {
-            GameObject[] par = GameObject.FindGameObjectsWithTag("Player");
+            GameObject[] blocks = GameObject.FindGameObjectsWithTag("Player");
             // A fresh colour index per block is drawn when no saved layout exists, it holds fewer
             // indices than there are blocks, or a repaint is forced. Otherwise the saved indices are
             // reused in FindGameObjectsWithTag order, so colours hold across reloads only while that
             // order stays the same.
-            if (paintRandom == false || arr ==null || arr.Length < par.Length)
+            if (paintRandom == false || arr ==null || arr.Length < blocks.Length)
             {
-                arr = new int[par.Length];
+                arr = new int[blocks.Length];
                 int indArr = 0;
-                foreach (GameObject p in par)
+                foreach (GameObject block in blocks)
                 {
                     // Random.Range with ints excludes the upper bound, so the index is 0, 1 or 2
                     // and blocksMaterial needs at least three entries.
                     int rand = UnityEngine.Random.Range(0, 3);
                     arr[indArr] = rand;
-                    p.GetComponent<MeshRenderer>().material = blocksMaterial[rand];
+                    block.GetComponent<MeshRenderer>().material = blocksMaterial[rand];
                     indArr++;
                 }
             }
                 else
                 {
                     int arrInd = 0;
-                    foreach (GameObject p in par)
+                    foreach (GameObject block in blocks)
                     {
-                    p.GetComponent<MeshRenderer>().material = blocksMaterial[arr[arrInd]];
+                    block.GetComponent<MeshRenderer>().material = blocksMaterial[arr[arrInd]];
                     arrInd++;
                     }
                 }
@@ -450,11 +450,11 @@ public class Admins : MonoBehaviour
         PlayerPrefs.SetInt("fakeLevel2", PlayerPrefs.GetInt("fakeLevel2") + 1);
         isMenu = false;
         LevelBased.level++;
-        Dictionary<string, object> t = new Dictionary<string, object>();
+        Dictionary<string, object> eventParams = new Dictionary<string, object>();
         // The analytics event reports the level number before the increment below.
-        t["Level"] = PlayerPrefs.GetInt("fakelevel");
+        eventParams["Level"] = PlayerPrefs.GetInt("fakelevel");
         PlayerPrefs.SetInt("fakelevel", PlayerPrefs.GetInt("fakelevel") + 1);
-        VoodooSauce.TrackCustomEvent("Level Passed", t);
+        VoodooSauce.TrackCustomEvent("Level Passed", eventParams);
         VoodooSauce.OnGameFinished(true, PlayerPrefs.GetFloat("score"));
         
 
@@ -533,11 +533,11 @@ public class Admins : MonoBehaviour
         {
             LevelBased.level--;
         }
-        Dictionary<string, object> t = new Dictionary<string, object>();
+        Dictionary<string, object> eventParams = new Dictionary<string, object>();
         // The event reports the value before the decrement, still under the "Level Passed" name.
-        t["Level"] = PlayerPrefs.GetInt("fakelevel");
+        eventParams["Level"] = PlayerPrefs.GetInt("fakelevel");
         PlayerPrefs.SetInt("fakelevel", PlayerPrefs.GetInt("fakelevel") -1);
-        VoodooSauce.TrackCustomEvent("Level Passed", t);
+        VoodooSauce.TrackCustomEvent("Level Passed", eventParams);
         VoodooSauce.OnGameFinished(true, PlayerPrefs.GetFloat("score"));
 
 
@@ -602,10 +602,10 @@ public class Admins : MonoBehaviour
         PlayerPrefs.SetInt("fakeLevel2", PlayerPrefs.GetInt("fakeLevel2") + 1);
         isMenu = false;
         LevelBased.level++;
-        Dictionary<string, object> t = new Dictionary<string, object>();
-        t["Level"] = PlayerPrefs.GetInt("fakelevel");
+        Dictionary<string, object> eventParams = new Dictionary<string, object>();
+        eventParams["Level"] = PlayerPrefs.GetInt("fakelevel");
         PlayerPrefs.SetInt("fakelevel", PlayerPrefs.GetInt("fakelevel") + 1);
-        VoodooSauce.TrackCustomEvent("Level Passed", t);
+        VoodooSauce.TrackCustomEvent("Level Passed", eventParams);
         VoodooSauce.OnGameFinished(true, PlayerPrefs.GetFloat("score"));
 
 

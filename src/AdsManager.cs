@@ -133,12 +133,12 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
         if (productId == productIDRevive)
         {
             // Grants a fixed stock of 10 revives. It assumes a Rewive object exists in the scene;
-            // otherwise r is null and the next line throws.
+            // otherwise rewive is null and the next line throws.
             PlayerPrefs.SetInt("premiumRevive", 10);
-            var r =  FindObjectOfType<Rewive>();
+            var rewive = FindObjectOfType<Rewive>();
 
-            r.UpdateReviveBttn();
-            r.UseRevivePremium();
+            rewive.UpdateReviveBttn();
+            rewive.UseRevivePremium();
         }
     }
 

@@ -6,7 +6,7 @@ public class CollisionLerp : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        scale = new Vector3(1f, 1f, 1f);
+        scale = Vector3.one;
     }
 
     // Update is called once per frame

@@ -24,7 +24,7 @@ public class Control : MonoBehaviour
     Vector3 forcePrepare;
     Vector3 lastPlanePos;
     Vector3 currentMousePos;
-    bool fake;
+    bool dragged;
     void Start()
     {
         if (GameController.gameController.version == Vers.bb2) {
@@ -76,7 +76,7 @@ public class Control : MonoBehaviour
                 // piece stops when the finger does.
                 force = forcePrepare;
                 lastMousPos = currentMousePos;
-                fake = true;
+                dragged = true;
             }
         }
     }

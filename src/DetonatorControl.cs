@@ -6,7 +6,7 @@ public class DetonatorControl : MonoBehaviour
 
 {
 
-    GameObject dotsPar;
+    GameObject pointsParent;
 
     public LevelInfo li;
 
@@ -27,11 +27,11 @@ public class DetonatorControl : MonoBehaviour
     public void GetPoints()
 
     {
-        dotsPar = li.pointsParent;
+        pointsParent = li.pointsParent;
 
         // GetComponentsInChildren includes the parent's own Transform at index 0, which is why
         // pointIndex starts at 1 and wraps back to 1.
-        points = dotsPar.transform.GetComponentsInChildren<Transform>();
+        points = pointsParent.transform.GetComponentsInChildren<Transform>();
         rb = li.rb;
 
         // Initial heading toward the current waypoint, so steering starts aligned instead of from

@@ -65,10 +65,10 @@ public class GameController : MonoBehaviour
             // shared mesh on both go objects.
             Camera.main.fieldOfView = 61;
 
-            var cam = Camera.main.transform.parent;
+            var rig = Camera.main.transform.parent;
 
-            cam.transform.localRotation = Quaternion.Euler(8, 0, 0);
-            cam.transform.localPosition = new Vector3(0, 4.66f, -6.3f);
+            rig.transform.localRotation = Quaternion.Euler(8, 0, 0);
+            rig.transform.localPosition = new Vector3(0, 4.66f, -6.3f);
 
             goMesh1.GetComponent<MeshFilter>().mesh = goMesh2.GetComponent<MeshFilter>().mesh = meshForGo;
 

@@ -90,11 +90,11 @@ public class Magnite : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        GameObject[] games = GameObject.FindGameObjectsWithTag("Player");
-        for (int i = 0; i < games.Length; i++)
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+        for (int i = 0; i < players.Length; i++)
         {
-            rbDictionary.Add(games[i], games[i].GetComponent<Rigidbody>());
-            rbDictionary[games[i]].isKinematic = true;
+            rbDictionary.Add(players[i], players[i].GetComponent<Rigidbody>());
+            rbDictionary[players[i]].isKinematic = true;
         }
         GameObject bomb = GameObject.FindWithTag("power");
         if (bomb != null)
@@ -117,15 +117,15 @@ public class Magnite : MonoBehaviour
             }
             
             // Aims half a unit below the magnet so pieces are drawn down into the hole.
-            Vector3 vecnorm = new Vector3(transform.position.x, transform.position.y - .5f, transform.position.z);
+            Vector3 target = new Vector3(transform.position.x, transform.position.y - .5f, transform.position.z);
             
             // Unit direction from the piece to the target; it has no length when the piece sits
             // exactly on the target.
-            Vector3 v = (vecnorm - other.transform.position) / (vecnorm - other.transform.position).magnitude;
+            Vector3 direction = (target - other.transform.position) / (target - other.transform.position).magnitude;
             
             if (other.tag == "power")
             {
-                rb.AddForce(v * 5f, ForceMode.Force);
+                rb.AddForce(direction * 5f, ForceMode.Force);
             }
             else
             {
@@ -133,11 +133,11 @@ public class Magnite : MonoBehaviour
                 // normally, 170 while boosted.
                 if (!rangeActive)
                 {
-                    rb.AddForce(v * 70f, ForceMode.Acceleration);   
+                    rb.AddForce(direction * 70f, ForceMode.Acceleration);   
                 }
                 else
                 {
-                    rb.AddForce(v * 170f, ForceMode.Acceleration);
+                    rb.AddForce(direction * 170f, ForceMode.Acceleration);
                 }
             }
         }

@@ -42,8 +42,8 @@ public class PerfectManager : MonoBehaviour {
         count++;
         // The float range is truncated, so (5, 12) gives a threshold of 5 to 11, rerolled on every
         // call.
-        int value = (int)Random.Range(perfectZone.x, perfectZone.y);
-        if(count > value){
+        int threshold = (int)Random.Range(perfectZone.x, perfectZone.y);
+        if(count > threshold){
             ShowText();
             count = 0;
             time = 0;
@@ -58,7 +58,7 @@ public class PerfectManager : MonoBehaviour {
             for(int i = 0; i < texts.Count; i++){
                 texts[i].SetActive(false);
             }
-            texts[(int)Random.Range(0, texts.Count)].SetActive(true);
+            texts[Random.Range(0, texts.Count)].SetActive(true);
             animation.Play("PerfectAnimation");
         }
         

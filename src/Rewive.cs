@@ -18,7 +18,7 @@ public class Rewive : MonoBehaviour
 
     private LevelBased lb;
 
-    Coroutine cor;
+    Coroutine countdown;
 
     private void Start()
     {
@@ -57,14 +57,14 @@ public class Rewive : MonoBehaviour
     {
 
         rewiveWindow.SetActive(true);
-        cor = StartCoroutine(RewTime());
+        countdown = StartCoroutine(RewTime());
     }
     
     
     public void Lose()
     {
         // Stops the countdown first so it cannot call PMSStarter a second time.
-        StopCoroutine(cor);
+        StopCoroutine(countdown);
 
         rewiveWindow.SetActive(false);
 
@@ -80,7 +80,7 @@ public class Rewive : MonoBehaviour
     /// </summary>
     public void UseRevivePremium()
     {
-        StopCoroutine(cor);
+        StopCoroutine(countdown);
         rewiveWindow.SetActive(false);
         PlayerPrefs.SetInt("premiumRevive",  PlayerPrefs.GetInt("premiumRevive") - 1);
         Admins.ads.lose = false;
@@ -108,7 +108,7 @@ public class Rewive : MonoBehaviour
     } 
     public void ShowAndRevive()
     {
-        StopCoroutine(cor);
+        StopCoroutine(countdown);
         rewiveWindow.SetActive(false);
         // The revive goes ahead straight away, without waiting for the video to finish.
         AdsManager.instance.ShowVideo(null);
